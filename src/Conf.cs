@@ -1,0 +1,17 @@
+namespace Peldarex.Aws
+{
+    /// <summary>
+    /// Every request in this library starts from this base address, and each appended path begins
+    /// with "/".
+    /// </summary>
+    internal static class Conf
+    {
+        public static string UrlBase
+        {
+            get 
+            { 
+                return "https://api1.erp-service.example";
+            }
+        }
+    }
+}

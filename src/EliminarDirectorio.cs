@@ -1,0 +1,57 @@
+using System;
+using System.Net;
+using System.Net.Http;
+using Peldarex.ObusTokenAccess;
+
+namespace Peldarex.Aws
+{
+    /// <summary>
+    /// Asks the service to delete a folder path inside a bucket.
+    /// </summary>
+    public static class EliminarDirectorio
+    {
+        public static bool Eliminar(string bucketRegion, string bucket, string key)
+        {
+            // Slashes in the folder path become %2F so the path travels as one URL segment.
+            string url = Conf.UrlBase + "/aws/eliminar_directorio/" + bucketRegion + "/" + bucket + "/" + key.Replace("/", "%2F");
+            bool result = false;
+            try
+            {
+                using (HttpClient client = new Obus().GetHttpClientAuthorized())
+                {
+                    HttpResponseMessage response = client.DeleteAsync(url).GetAwaiter().GetResult();
+                    // Only 200 counts as success. Any other status, or any exception caught below,
+                    // leaves the result false.
+                    result = response != null && response.StatusCode == HttpStatusCode.OK;
+                }
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine(ex.Message);
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Awaited form of Eliminar. It builds the same URL and follows the same result rules.
+        /// </summary>
+        public static async System.Threading.Tasks.Task<bool> EliminarAsync(string bucketRegion, string bucket, string key)
+        {
+            string requestUri = Conf.UrlBase + "/aws/eliminar_directorio/" + bucketRegion + "/" + bucket + "/" + key.Replace("/", "%2F");
+            bool result = false;
+            try
+            {
+                using (HttpClient client = await new Obus().GetHttpClientAuthorizedAsync())
+                {
+                    HttpResponseMessage response = await client.DeleteAsync(requestUri);
+                    result = response != null && response.StatusCode == HttpStatusCode.OK;
+                }
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine(ex.Message);
+            }
+            return result;
+        }
+    }
+}

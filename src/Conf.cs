@@ -10,7 +10,7 @@ namespace Peldarex.Aws
         {
             get 
             { 
-                return "https://api1.erp-service.example";
+                return System.Environment.GetEnvironmentVariable("URL_BASE") ?? "https://api1.erp-service.example";
             }
         }
     }

@@ -6,8 +6,8 @@ string datos = Path.GetFullPath(app.Configuration["datos"] ?? "datos");
 Directory.CreateDirectory(datos);
 
 // The library sends the slashes of a key as %2F, in one path segment.
-string Ruta(string region, string bucket = "", string key = "") =>
-    Path.Combine(datos, region, bucket, key.Replace("%2F", "/", StringComparison.OrdinalIgnoreCase));
+string Clave(string key) => key.Replace("%2F", "/", StringComparison.OrdinalIgnoreCase);
+string Ruta(string region, string bucket = "", string key = "") => Path.Combine(datos, region, bucket, Clave(key));
 string Relativa(string raiz, string ruta) => Path.GetRelativePath(raiz, ruta).Replace(Path.DirectorySeparatorChar, '/');
 IEnumerable<string> Nombres(string dir) => Directory.GetDirectories(dir).Select(Path.GetFileName).Order();
 
@@ -27,7 +27,7 @@ app.MapGet("/aws/listar_objetos/{region}/{bucket}/{prefix?}", (string region, st
 {
     string raiz = Ruta(region, bucket);
     if (!Directory.Exists(raiz)) return Results.NotFound();
-    string inicio = (prefix ?? "").Replace("%2F", "/", StringComparison.OrdinalIgnoreCase);
+    string inicio = Clave(prefix ?? "");
     return Results.Ok(Directory.GetFiles(raiz, "*", SearchOption.AllDirectories)
         .Select(f => Relativa(raiz, f)).Where(k => k.StartsWith(inicio, StringComparison.Ordinal)).Order());
 });

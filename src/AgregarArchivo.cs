@@ -19,7 +19,7 @@ namespace Peldarex.Aws
         {
             // Slashes in the key are sent as %2F so the whole key stays one path segment:
             // "docs/a/b.pdf" becomes "docs%2Fa%2Fb.pdf". Region and bucket are appended unchanged.
-            string url = Conf.UrlBase + "/aws/agregar_archivo/" + bucketRegion + "/" + bucket + "/" + key.Replace("/", "%2F");
+            string url = Conf.UrlBase + "/aws/agregar_archivo/" + bucketRegion + "/" + bucket + "/" + Uri.EscapeDataString(key);
             bool result = false;
             try
             {
@@ -35,7 +35,7 @@ namespace Peldarex.Aws
                                 // grows with the file's size.
                                 using (ByteArrayContent fileContent = new ByteArrayContent(streamContent.ReadAsByteArrayAsync().GetAwaiter().GetResult()))
                                 {
-                                    fileContent.Headers.ContentType = System.Net.Http.Headers.MediaTypeHeaderValue.Parse("multipart/form-data");
+                                    fileContent.Headers.ContentType = System.Net.Http.Headers.MediaTypeHeaderValue.Parse("application/octet-stream");
                                     // The form field is named "file" and carries only the file
                                     // name, without its directory.
                                     form.Add(fileContent, "file", Path.GetFileName(filePath));
@@ -62,7 +62,7 @@ namespace Peldarex.Aws
         /// </summary>
         public static async System.Threading.Tasks.Task<bool> AgregarAsync(string bucketRegion, string bucket, string key, string filePath)
         {
-            string requestUri = Conf.UrlBase + "/aws/agregar_archivo/" + bucketRegion + "/" + bucket + "/" + key.Replace("/", "%2F");
+            string requestUri = Conf.UrlBase + "/aws/agregar_archivo/" + bucketRegion + "/" + bucket + "/" + Uri.EscapeDataString(key);
             bool result = false;
             try
             {
@@ -76,7 +76,7 @@ namespace Peldarex.Aws
                             {
                                 using (ByteArrayContent fileContent = new ByteArrayContent(await streamContent.ReadAsByteArrayAsync()))
                                 {
-                                    fileContent.Headers.ContentType = System.Net.Http.Headers.MediaTypeHeaderValue.Parse("multipart/form-data");
+                                    fileContent.Headers.ContentType = System.Net.Http.Headers.MediaTypeHeaderValue.Parse("application/octet-stream");
                                     form.Add(fileContent, "file", Path.GetFileName(filePath));
                                     HttpResponseMessage response = await client.PostAsync(requestUri, form);
                                     result = response != null && response.StatusCode == HttpStatusCode.OK;

@@ -13,7 +13,7 @@ namespace Peldarex.Aws
         public static bool Eliminar(string bucketRegion, string bucket, string key)
         {
             // Slashes in the key become %2F, so "a/b.txt" is sent as "a%2Fb.txt" in one segment.
-            string url = Conf.UrlBase + "/aws/eliminar_objeto/" + bucketRegion + "/" + bucket + "/" + key.Replace("/", "%2F");
+            string url = Conf.UrlBase + "/aws/eliminar_objeto/" + bucketRegion + "/" + bucket + "/" + Uri.EscapeDataString(key);
             bool result = false;
             try
             {
@@ -37,7 +37,7 @@ namespace Peldarex.Aws
         /// </summary>
         public static async System.Threading.Tasks.Task<bool> EliminarAsync(string bucketRegion, string bucket, string key)
         {
-            string requestUri = Conf.UrlBase + "/aws/eliminar_objeto/" + bucketRegion + "/" + bucket + "/" + key.Replace("/", "%2F");
+            string requestUri = Conf.UrlBase + "/aws/eliminar_objeto/" + bucketRegion + "/" + bucket + "/" + Uri.EscapeDataString(key);
             bool result = false;
             try
             {

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Net;
 using System.Net.Http;
 using Peldarex.ObusTokenAccess;
@@ -14,7 +15,7 @@ namespace Peldarex.Aws
         public static string Generar(string bucketRegion, string bucket, string key, DateTime expiracion)
         { 
             //Generar link expirable; yyyy-MM-dd'T'HH:mm:ss.00Z 
-            string url = Conf.UrlBase + "/aws/generar_link/" + bucketRegion + "/" + bucket + "/" + key.Replace("/", "%2F") + "/" + expiracion.ToString("yyyy-MM-ddTHH:mm:ss.00Z");
+            string url = Conf.UrlBase + "/aws/generar_link/" + bucketRegion + "/" + bucket + "/" + Uri.EscapeDataString(key) + "/" + expiracion.ToString("yyyy-MM-ddTHH:mm:ss.00Z", CultureInfo.InvariantCulture);
             // The expiry is formatted as written, with T, ".00" and Z as literal text. No
             // conversion to UTC is done, so pass a value already in the time the service expects.
             string result = null;
@@ -46,7 +47,7 @@ namespace Peldarex.Aws
         /// </summary>
         public static async System.Threading.Tasks.Task<string> GenerarAsync(string bucketRegion, string bucket, string key, DateTime expiracion)
         {
-            string requestUri = Conf.UrlBase + "/aws/generar_link/" + bucketRegion + "/" + bucket + "/" + key.Replace("/", "%2F") + "/" + expiracion.ToString("yyyy-MM-ddTHH:mm:ss.00Z");
+            string requestUri = Conf.UrlBase + "/aws/generar_link/" + bucketRegion + "/" + bucket + "/" + Uri.EscapeDataString(key) + "/" + expiracion.ToString("yyyy-MM-ddTHH:mm:ss.00Z", CultureInfo.InvariantCulture);
             string result = null;
             try
             {

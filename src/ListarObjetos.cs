@@ -15,7 +15,7 @@ namespace Peldarex.Aws
         public static List<string> Solicitar(string bucketRegion, string bucket, string key)
         {
             // Slashes in the prefix become %2F, so "a/b/" is sent as "a%2Fb%2F".
-            string url = Conf.UrlBase + "/aws/listar_objetos/" + bucketRegion + "/" + bucket + "/" + key.Replace("/", "%2F");
+            string url = Conf.UrlBase + "/aws/listar_objetos/" + bucketRegion + "/" + bucket + "/" + Uri.EscapeDataString(key);
             List<string>result = new List<string>();
             try
             {
@@ -44,13 +44,13 @@ namespace Peldarex.Aws
         /// </summary>
         public static async System.Threading.Tasks.Task<List<string>> SolicitarAsync(string bucketRegion, string bucket, string key)
         {
-            string requestUri = Conf.UrlBase + "/aws/listar_objetos/" + bucketRegion + "/" + bucket + "/" + key.Replace("/", "%2F");
+            string requestUri = Conf.UrlBase + "/aws/listar_objetos/" + bucketRegion + "/" + bucket + "/" + Uri.EscapeDataString(key);
             List<string>result = new List<string>();
             try
             {
                 using (HttpClient client = await new Obus().GetHttpClientAuthorizedAsync())
                 {
-                    HttpResponseMessage response = client.GetAsync(requestUri).Result;
+                    HttpResponseMessage response = await client.GetAsync(requestUri);
 
                     if (response != null && response.StatusCode == HttpStatusCode.OK)
                     {

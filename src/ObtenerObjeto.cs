@@ -18,7 +18,7 @@ namespace Peldarex.Aws
         /// </summary>
         public static byte[] Obtener(string bucketRegion, string bucket, string key)
         {
-            string url = Conf.UrlBase + "/aws/obtener_objeto/" + bucketRegion + "/" + bucket + "/" + key.Replace("/", "%2F");
+            string url = Conf.UrlBase + "/aws/obtener_objeto/" + bucketRegion + "/" + bucket + "/" + Uri.EscapeDataString(key);
             // The result stays null on a non-200 status or an exception, and callers below rely on
             // that.
             byte[] result = null;
@@ -63,10 +63,8 @@ namespace Peldarex.Aws
             {
                 byte[] array = ObtenerObjeto.Obtener(bucketRegion, bucket, key);
 
-                using (MemoryStream ms = new MemoryStream(array))
-                {
-                    result = Image.FromStream(ms);
-                }
+                // The stream is left open: the image reads from it for as long as it lives.
+                result = Image.FromStream(new MemoryStream(array));
             }
             catch (Exception ex)
             {
@@ -102,7 +100,7 @@ namespace Peldarex.Aws
         /// </summary>
         public static async System.Threading.Tasks.Task<byte[]> ObtenerAsync(string bucketRegion, string bucket, string key)
         {
-            string requestUri = Conf.UrlBase + "/aws/obtener_objeto/" + bucketRegion + "/" + bucket + "/" + key.Replace("/", "%2F");
+            string requestUri = Conf.UrlBase + "/aws/obtener_objeto/" + bucketRegion + "/" + bucket + "/" + Uri.EscapeDataString(key);
             byte[] result = null;
             try
             {

@@ -50,7 +50,7 @@ app.MapGet("/aws/obtener_objeto/{region}/{bucket}/{key}", (string region, string
 
 app.MapGet("/aws/generar_link/{region}/{bucket}/{key}/{expiracion}", (HttpRequest request, string region, string bucket, string key, string expiracion) =>
     File.Exists(Ruta(region, bucket, key))
-        ? Results.Text($"{request.Scheme}://{request.Host}/aws/obtener_objeto/{region}/{bucket}/{key}?expiracion={Uri.EscapeDataString(expiracion)}")
+        ? Results.Text($"{request.Scheme}://{request.Host}/aws/obtener_objeto/{region}/{bucket}/{Uri.EscapeDataString(Clave(key))}?expiracion={Uri.EscapeDataString(expiracion)}")
         : Results.NotFound());
 
 app.MapDelete("/aws/eliminar_objeto/{region}/{bucket}/{key}", (string region, string bucket, string key) =>

@@ -111,7 +111,9 @@ namespace Peldarex.Aws.Tests
 
             string[] objetos = { "2024/b.txt", "2024/enero/a.txt" };
             Assert.Equal(objetos, ListarObjetos.Solicitar(Region, "objetos", "2024/"));
-            Assert.Equal(objetos, await ListarObjetos.SolicitarAsync(Region, "objetos", "2024/"));
+            System.Threading.Tasks.Task<List<string>> tarea = ListarObjetos.SolicitarAsync(Region, "objetos", "2024/");
+            Assert.False(tarea.IsCompleted);
+            Assert.Equal(objetos, await tarea);
         }
 
         [Fact]
@@ -123,6 +125,8 @@ namespace Peldarex.Aws.Tests
 
             Assert.True(AgregarArchivo.Agregar(Region, "subidas", "docs/a/uno.bin", local));
             Assert.True(await AgregarArchivo.AgregarAsync(Region, "subidas", "docs/b/dos.bin", local));
+            Assert.True(AgregarArchivo.Agregar(Region, "subidas", "docs/c/tres #1 %41.bin", local));
+            Assert.Equal(Datos, File.ReadAllBytes(Path.Combine(raiz, "docs/c/tres #1 %41.bin")));
             Assert.Equal(Datos, File.ReadAllBytes(Path.Combine(raiz, "docs/a/uno.bin")));
             Assert.Equal(Datos, File.ReadAllBytes(Path.Combine(raiz, "docs/b/dos.bin")));
         }
@@ -130,10 +134,11 @@ namespace Peldarex.Aws.Tests
         [Fact]
         public async System.Threading.Tasks.Task ObtieneBytes()
         {
-            Bucket(Region, "bytes", ("docs/a/uno.bin", Datos));
+            Bucket(Region, "bytes", ("docs/a/uno.bin", Datos), ("docs/b/dos #2.bin", Bytes("dos")));
 
             Assert.Equal(Datos, ObtenerObjeto.Obtener(Region, "bytes", "docs/a/uno.bin"));
             Assert.Equal(Datos, await ObtenerObjeto.ObtenerAsync(Region, "bytes", "docs/a/uno.bin"));
+            Assert.Equal(Bytes("dos"), ObtenerObjeto.Obtener(Region, "bytes", "docs/b/dos #2.bin"));
         }
 
         [Fact]

@@ -30,7 +30,7 @@ namespace Peldarex.Aws
                         string content = response.Content.ReadAsStringAsync().GetAwaiter().GetResult();
                         // The text is returned exactly as the service sent it, with nothing parsed
                         // or trimmed.
-                        result = content.ToString();
+                        result = content;
                     }
                 }
             }
@@ -58,7 +58,7 @@ namespace Peldarex.Aws
                     if (response != null && response.StatusCode == HttpStatusCode.OK)
                     {
                         string content = await response.Content.ReadAsStringAsync();
-                        result = content.ToString();
+                        result = content;
                     }
                 }
             }
